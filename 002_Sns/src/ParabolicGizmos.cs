@@ -1,0 +1,27 @@
+using UnityEngine;
+public class ParabolicGizmos : MonoBehaviour {
+
+    public GameObject Target;
+    public int count = 100;
+    public float Height = 100;
+
+    /// <summary>
+    /// With no Target nothing is drawn. Height is multiplied by the world Y scale so the arc
+    /// matches a scaled object.
+    /// </summary>
+    void OnDrawGizmos() {
+
+        if (Target == null) {
+            return;
+        }
+
+        Vector3 ver2;
+        float a;
+        // 计算抛物线开口向下时的顶点坐标和a值
+        MathHelper.CalculateParabolicVerAndA(this.transform.position, Target.transform.position, Height * transform.lossyScale.y, out ver2, out a);
+        // 画出抛物线小人的影子
+        MathHelper.DrawParabolicGizmos(this.transform.position,Target.transform.position, ver2, a, count);
+    }
+
+
+}
