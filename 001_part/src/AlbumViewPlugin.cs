@@ -27,25 +27,26 @@ public class AlbumViewPlugin
 
 	public static void AlbumViewPluginCleanUp ()
 	{
+		Device.Album.CleanUp();
 	}
 
 	public static bool AlbumViewIsFinish ()
 	{
-		return true;
+		return Device.Album.IsFinish();
 	}
 	public static bool AlbumViewIsCancel ()
 	{
-		return false;
+		return Device.Album.IsCancel();
 	}
 
 	public static void GetImagePath(StringBuilder url, uint len)
 	{
-		string path = "/Users/sampleuser/Desktop/Icon.png";
-		url.Append(path);
+		url.Append(Device.Album.ImagePath);
 	}
 
 	public static void ShowAlbumView ()
 	{
+		Device.Album.Show();
 	}
 
 	public static void UpdateAlbumViewRect (float x, float y, float width, float height)

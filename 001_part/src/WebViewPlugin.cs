@@ -23,15 +23,16 @@ public class WebViewPlugin : CoroutineReturn
 
     public static void WebViewPluginCleanUp ()
 	{
+		Device.WebView.CleanUp();
 	}
 
   	public static bool WebViewIsFinish ()
   	{
-  		return true;
+  		return Device.WebView.IsFinish();
   	}
 	public static bool WebViewIsCancel ()
 	{
-		return false;
+		return Device.WebView.IsCancel();
 	}
 
 
@@ -46,12 +47,12 @@ public class WebViewPlugin : CoroutineReturn
 	}
  	public static void GetRedirectUrl(StringBuilder url, uint len)
 	{
-		string path = "https://api.weibo.com/oauth2/default.html?code=YOUR_AUTH_CODE";
-		url.Append(path);
+		url.Append(Device.WebView.RedirectUrl);
 	}
 
 	public static void ShowWebView (string url, string redirectUrl)
 	{
+		Device.WebView.Show(url, redirectUrl);
 	}
 
 	public static void UpdateRect (float x, float y, float width, float height)
