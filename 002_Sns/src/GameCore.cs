@@ -765,13 +765,13 @@ public class GameCore : MonoBehaviour
     }
 
     /// <summary>
-    /// A restart before the stage ends is reported as Again.
+    /// A restart before the stage ends is reported as Cancel.
     /// </summary>
     private void OnRestart()
     {
 	    isChangeAlpha = true;
         if (!isPass && !isFailed) {
-            ResultAction(stageNO, "" + SwitchTool.Result.Again);
+            ResultAction(stageNO, "" + SwitchTool.Result.Cancel);
         }
         string stageName = string.Format("Stage{0}", stage);
         StartCoroutine("LoadStage", stageName);
@@ -780,7 +780,7 @@ public class GameCore : MonoBehaviour
     private void OnBack()
     {
         if (!isPass && !isFailed) {
-            ResultAction(stageNO, "" + SwitchTool.Result.Again);
+            ResultAction(stageNO, "" + SwitchTool.Result.Cancel);
         }
 
         Application.LoadLevel("SelectStage");
@@ -789,7 +789,7 @@ public class GameCore : MonoBehaviour
     private void OnNext()
     {
         if (!isPass && !isFailed) {
-            ResultAction(stageNO, "" + SwitchTool.Result.Again);
+            ResultAction(stageNO, "" + SwitchTool.Result.Cancel);
         }
 
         string stageName = string.Format("Stage{0}", stage + 1);
@@ -798,8 +798,15 @@ public class GameCore : MonoBehaviour
 
     private void OnSound()
     {
-
-
+        music.enabled = !music.enabled;
+        if (!music.enabled)
+        {
+            music.Pause();
+        }
+        else if (!isStopGame)
+        {
+            music.Play();
+        }
     }
 
 

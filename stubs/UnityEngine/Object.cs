@@ -79,6 +79,7 @@ namespace UnityEngine
 		}
 
 		public Transform transform { get { return (Transform)components[0]; } }
+		public GameObject gameObject { get { return this; } }
 
 		/// <summary>Unity 3: the object's own flag; children keep theirs.</summary>
 		public bool active
@@ -112,6 +113,7 @@ namespace UnityEngine
 		}
 
 		public T GetComponent<T>() where T : Component { return (T)GetComponent(typeof(T)); }
+		public T[] GetComponents<T>() where T : Component { return components.OfType<T>().ToArray(); }
 
 		public Component GetComponent(string type)
 		{
@@ -132,12 +134,12 @@ namespace UnityEngine
 			return list.ToArray();
 		}
 
+		/// <summary>Unity 3: each object's own flag decides, so an inactive parent's active children count.</summary>
 		void Collect<T>(List<T> list, bool includeInactive) where T : Component
 		{
-			if (!includeInactive && !isActive) {
-				return;
+			if (includeInactive || isActive) {
+				list.AddRange(components.OfType<T>());
 			}
-			list.AddRange(components.OfType<T>());
 			foreach (Transform child in transform.children) {
 				child.gameObject.Collect(list, includeInactive);
 			}

@@ -24,7 +24,8 @@ namespace UnityEngine
 		static float fixedPassing;
 		static int fixedSteps;
 
-		internal static IEnumerable<GameObject> Objects { get { return objects; } }
+		/// <summary>The scene's live objects, in the order they were made.</summary>
+		public static IEnumerable<GameObject> Objects { get { return objects; } }
 
 		/// <summary>The host registers each scene's builder under the scene's name.</summary>
 		public static void RegisterScene(string name, System.Action build) { scenes[name] = build; }
@@ -71,7 +72,7 @@ namespace UnityEngine
 			foreach (MonoBehaviour mb in Live()) {
 				if (mb.awoken && !mb.started && mb.enabled) {
 					mb.started = true;
-					IEnumerator routine = Invoke(mb, "Start", null) as IEnumerator;
+					IEnumerator routine = Find(mb.GetType(), "Start") == null ? null : Invoke(mb, "Start", null) as IEnumerator;
 					if (routine != null) {
 						mb.StartCoroutine(routine);
 					}

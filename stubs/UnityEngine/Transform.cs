@@ -27,6 +27,9 @@ namespace UnityEngine
 				parentTransform = value;
 				if (value != null) {
 					value.children.Add(this);
+					if (value.owner.isPrefab && !owner.isPrefab) {
+						Player.Prefab(owner);
+					}
 				}
 				position = pos;
 				localScale = parentTransform == null ? scale : Divide(scale, parentTransform.lossyScale);

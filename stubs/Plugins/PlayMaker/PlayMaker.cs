@@ -160,6 +160,12 @@ namespace HutongGames.PlayMaker
 public class PlayMakerFSM : MonoBehaviour
 {
 	public HutongGames.PlayMaker.Fsm Fsm;
+	public string StartState;
+
+	void Start()
+	{
+		Fsm.Enter(StartState);
+	}
 
 	void FixedUpdate()
 	{
