@@ -4,6 +4,10 @@ using System.IO;
 using UnityEngine;
 using Xunit;
 
+namespace Tests;
+
+using Assert = Xunit.Assert;
+
 public class PluginsTests : Play
 {
     class Signal : CoroutineReturn
@@ -23,7 +27,7 @@ public class PluginsTests : Play
     [Fact]
     public void RadicalRoutineRunsToItsEndOrStopsOnCancel()
     {
-        Host host = new GameObject("host").AddComponent<Host>();
+        Runner host = new GameObject("host").AddComponent<Runner>();
         List<string> log = new List<string>();
         Signal signal = new Signal();
         RadicalRoutine rr = RadicalRoutine.Create(Steps(log, signal));
