@@ -96,8 +96,8 @@ public class GameRulesTests : Play
         Assert.Equal(-0.5f, a);
         Vector3 start = new Vector3(300, 0), end = new Vector3(500, 100);
         MathHelper.CalculateParabolicVerAndA(start, end, 120, out vertex, out a);
-        Assert.Equal(0, Vector3.Distance(start, MathHelper.MoveParabolic(start, end, vertex, a, 0)), 2);
-        Assert.Equal(0, Vector3.Distance(end, MathHelper.MoveParabolic(start, end, vertex, a, 1)), 2);
+        Assert.Equal(0, (start - MathHelper.MoveParabolic(start, end, vertex, a, 0)).magnitude, 2);
+        Assert.Equal(0, (end - MathHelper.MoveParabolic(start, end, vertex, a, 1)).magnitude, 2);
         Assert.Equal(220, MathHelper.MoveParabolic(start, end, vertex, a, (vertex.x - start.x) / 200).y, 2);
         Assert.Equal(5, MathHelper.CalculateDuration(new Vector3(0, 0), new Vector3(30, 40), 0, 10));
     }

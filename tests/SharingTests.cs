@@ -53,4 +53,18 @@ public class SharingTests : Play
         Host.Play("click", "PushCancel", "wait", "0.1");
         Assert.Null(Find("PushPanel(Clone)"));
     }
+
+    [Fact]
+    public void ACancelledSignInOpensNoPostPanel()
+    {
+        Assert.NotNull(Server);
+        Query("update Config set Value = @p0 where Key = 'TXAppKey'", "unknown-app");
+        Host.Start("Stage1");
+        Host.Play("wait", "1", "click", "TXButton", "wait", "1");
+        Assert.NotNull(Find("AuthorizePanel(Clone)"));
+        Host.Play("click", "AuthCancel", "wait", "1");
+        Assert.Null(Find("AuthorizePanel(Clone)"));
+        Assert.Null(Find("PushPanel(Clone)"));
+        Assert.Contains("AuthCancel", Output);
+    }
 }

@@ -19,7 +19,6 @@ namespace UnityEngine
 
 	public enum KeyCode
 	{
-		None,
 		Escape
 	}
 
@@ -46,8 +45,7 @@ namespace UnityEngine
 	public enum RuntimePlatform
 	{
 		OSXEditor,
-		IPhonePlayer,
-		Android
+		IPhonePlayer
 	}
 
 	public static class Application
@@ -55,7 +53,6 @@ namespace UnityEngine
 		public static string dataPath = ".";
 		public static string persistentDataPath = ".";
 		public static string streamingAssetsPath = ".";
-		public static string loadedLevelName = string.Empty;
 		public static int targetFrameRate = -1;
 
 		public static bool isEditor { get { return true; } }
@@ -247,10 +244,5 @@ namespace UnityEngine
 			endsAt = -1;
 		}
 
-		public void Stop()
-		{
-			pausedLeft = 0;
-			endsAt = -1;
-		}
 	}
 }

@@ -149,11 +149,7 @@ namespace UnityEngine
 		public T AddComponent<T>() where T : Component { return (T)AddComponent(typeof(T)); }
 		public Component AddComponent(string type) { return AddComponent(Player.FindType(type)); }
 
-		public void SendMessage(string methodName) { SendMessage(methodName, null, SendMessageOptions.RequireReceiver); }
-
 		public void SendMessage(string methodName, SendMessageOptions options) { SendMessage(methodName, null, options); }
-
-		public void SendMessage(string methodName, object value) { SendMessage(methodName, value, SendMessageOptions.RequireReceiver); }
 
 		public void SendMessage(string methodName, object value, SendMessageOptions options)
 		{
@@ -230,8 +226,6 @@ namespace UnityEngine
 		{
 			return StartCoroutine((IEnumerator)Player.Invoke(this, methodName, value));
 		}
-
-		public Coroutine StartCoroutine(string methodName) { return StartCoroutine(methodName, null); }
 	}
 
 	public class YieldInstruction

@@ -37,17 +37,11 @@ namespace UnityEngine
 	public sealed class Rigidbody : Component
 	{
 		public Vector3 velocity = Vector3.zero;
-		public bool useGravity = true;
-		public bool isKinematic;
 	}
 
 	public struct RaycastHit
 	{
 		public Collider collider;
-		public Vector3 point;
-		public float distance;
-
-		public Transform transform { get { return collider.transform; } }
 	}
 
 	public static class Physics
@@ -66,12 +60,8 @@ namespace UnityEngine
 		internal static void Step(float dt)
 		{
 			foreach (Rigidbody body in Live<Rigidbody>()) {
-				if (!body.isKinematic) {
-					if (body.useGravity) {
-						body.velocity += gravity * dt;
-					}
-					body.transform.position += body.velocity * dt;
-				}
+				body.velocity += gravity * dt;
+				body.transform.position += body.velocity * dt;
 			}
 			Collider[] colliders = Live<Collider>().Where(c => c.enabled).ToArray();
 			HashSet<Tuple<Collider, Collider>> now = new HashSet<Tuple<Collider, Collider>>();
@@ -111,7 +101,7 @@ namespace UnityEngine
 				if (Slab(ray.origin.x, ray.direction.x, min.x, max.x, ref near, ref far)
 					&& Slab(ray.origin.y, ray.direction.y, min.y, max.y, ref near, ref far)
 					&& Slab(ray.origin.z, ray.direction.z, min.z, max.z, ref near, ref far)) {
-					hits.Add(new RaycastHit { collider = c, distance = near, point = ray.GetPoint(near) });
+					hits.Add(new RaycastHit { collider = c });
 				}
 			}
 			return hits.ToArray();

@@ -164,7 +164,6 @@ namespace UnityEngine
 					Debug.LogError("Level '" + name.TrimStart('+') + "' is not registered");
 					continue;
 				}
-				Application.loadedLevelName = name.TrimStart('+');
 				loading++;
 				build();
 				loading--;

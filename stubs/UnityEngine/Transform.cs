@@ -64,8 +64,6 @@ namespace UnityEngine
 			return current;
 		}
 
-		public Transform Find(string name) { return FindChild(name); }
-
 		static Vector3 Divide(Vector3 a, Vector3 b)
 		{
 			return new Vector3(b.x == 0 ? 0 : a.x / b.x, b.y == 0 ? 0 : a.y / b.y, b.z == 0 ? 0 : a.z / b.z);

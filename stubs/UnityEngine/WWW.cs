@@ -49,8 +49,6 @@ namespace UnityEngine
 			}
 		}
 
-		public bool isDone { get { return task.IsCompleted; } }
-		public byte[] bytes { get { return body; } }
 		public string text { get { return Encoding.UTF8.GetString(body); } }
 
 		/// <summary>The player waits for the answer before it resumes the coroutine that yielded this.</summary>

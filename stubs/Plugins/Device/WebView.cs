@@ -11,7 +11,6 @@ namespace Device
 		static readonly HttpClient client = new HttpClient(new HttpClientHandler { AllowAutoRedirect = false });
 		static Task<HttpResponseMessage> page;
 		static string redirectUrl;
-		static bool cancelled;
 
 		/// <summary>The full URL the page redirected to, once finished.</summary>
 		public static string RedirectUrl = string.Empty;
@@ -20,7 +19,6 @@ namespace Device
 		{
 			redirectUrl = redirect;
 			RedirectUrl = string.Empty;
-			cancelled = false;
 			page = client.GetAsync(url);
 		}
 
@@ -37,10 +35,8 @@ namespace Device
 			return false;
 		}
 
-		public static bool IsCancel() { return cancelled; }
-
-		/// <summary>Stand-in only: the player closes the page.</summary>
-		public static void Cancel() { cancelled = true; }
+		/// <summary>The page has no close button of its own: the game cancels it through the plugin.</summary>
+		public static bool IsCancel() { return false; }
 
 		public static void CleanUp() { page = null; }
 	}

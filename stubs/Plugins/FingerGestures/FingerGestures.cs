@@ -16,12 +16,4 @@ public class FingerGestures : MonoBehaviour
 			OnFingerMove(fingerIndex, fingerPos);
 		}
 	}
-
-	/// <summary>Stand-in only: a finger rests at that screen position.</summary>
-	public static void Stationary(int fingerIndex, Vector2 fingerPos, float elapsedTime)
-	{
-		if (OnFingerStationary != null) {
-			OnFingerStationary(fingerIndex, fingerPos, elapsedTime);
-		}
-	}
 }

@@ -1,11 +1,7 @@
 // Stand-in for the NGUI asset: the widgets, anchors, camera, button and tween that the game uses.
 using UnityEngine;
 
-public class UIWidget : MonoBehaviour
-{
-}
-
-public class UISprite : UIWidget
+public class UISprite : MonoBehaviour
 {
 	public string spriteName;
 
@@ -20,7 +16,7 @@ public class UIFilledSprite : UISprite
 	public float fillAmount = 1;
 }
 
-public class UILabel : UIWidget
+public class UILabel : MonoBehaviour
 {
 	public string text = string.Empty;
 }

@@ -1,4 +1,4 @@
-// Stand-in for the JSON library's collections (System.Net.Json: JSON objects and arrays), which the first commit used but did not hold.
+// System.Net.Json's collections: JSON objects (members by name) and arrays.
 using System;
 using System.Collections.Generic;
 using System.IO;
