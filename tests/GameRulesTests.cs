@@ -75,7 +75,8 @@ public class GameRulesTests : Play
         Assert.Equal(first, controller.GetCurrentWay());
         Assert.False(controller.NextWay());
 
-        controller.LockWay(true);
+        new GameObject("lock").AddComponent<LockWay>().wayController = controller;
+        Player.Frame();
         controller.SetNextWayAndNode(second, second.NodeWithName("M"), false);
         Assert.True(controller.NextWay());
         Assert.True(controller.NextPath());
