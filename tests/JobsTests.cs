@@ -1,4 +1,5 @@
 using System;
+using System.Globalization;
 using System.IO;
 using System.Linq;
 using HutongGames.PlayMaker;
@@ -48,7 +49,13 @@ public class JobsTests : Play
     public void AClearedStageSavesItsRecordUnlocksTheNextAndGoesOn()
     {
         Host.Start("Stage1");
+        // A device whose locale writes a decimal comma clears the stage.
+        CultureInfo comma = (CultureInfo)CultureInfo.InvariantCulture.Clone();
+        comma.NumberFormat.NumberDecimalSeparator = ",";
+        comma.NumberFormat.NumberGroupSeparator = ".";
+        CultureInfo.CurrentCulture = comma;
         Host.Play("wait", "12");
+        CultureInfo.CurrentCulture = CultureInfo.InvariantCulture;
         Assert.Equal("1", Text("StageLabel"));
         Assert.True(Find("Next").active);
         DataTable stages = Query("select * from Stage order by Level");
@@ -68,9 +75,11 @@ public class JobsTests : Play
     {
         Query("update Stage set BestRecord = @p0 where Level = 1", 25.5);
         Host.Start("Stage1");
-        Host.Play("speed", "-3", "wait", "28", "screen");
+        // A stage loaded after another hears the pause that follows its Awake before it starts.
+        Host.Start("Stage1");
+        Host.Play("speed", "-3", "wait", "27.5", "screen", "wait", "0.5");
         Assert.Null(Find("FailPanel(Clone)"));
-        Assert.Contains("sprite Main Camera/CorePanel(Clone)/Anchor (TopLeft)/Board_Yellow BoardYellow", Output);
+        Assert.Contains("sprite Main Camera/CorePanel(Clone)/Anchor (TopLeft)/Board_Yellow BoardYellow" + Environment.NewLine, Output);
         Host.Play("wait", "4.1");
         Assert.NotNull(Find("FailPanel(Clone)"));
         Assert.Equal("25''", Text("BestRecordLabel"));
@@ -166,6 +175,7 @@ public class JobsTests : Play
     public void SceneTriggersAndTimedBehavioursAct()
     {
         Host.Start("Stage1");
+        Player.Objects.First(go => go.name == "CloseUp").GetComponent<CloseUp>().MainCamera = null;
         Host.Play("wait", "0.1");
         Assert.False(Get<GameCore>("GameCore").IsStopGame);
         Assert.NotNull(Find("Intro"));
@@ -204,7 +214,7 @@ public class JobsTests : Play
         Assert.True(Find("FittyGirl_Portrait_Gobj").transform.localPosition.x > -200);
         Assert.Equal(-Find("Main Camera").transform.position.x / 200, Find("Background").transform.localPosition.x, 1);
         Host.Play("swipe", "100", "100", "600", "100");
-        Assert.NotEmpty(Find("Stars").GetComponentsInChildren<UISpriteAnimationEx>());
+        Assert.Equal(2, Find("Stars").GetComponentsInChildren<UISpriteAnimationEx>().Length);
         Host.Play("wait", "1");
         Assert.Empty(Find("Stars").GetComponentsInChildren<UISpriteAnimationEx>());
         Assert.NotEmpty(Find("Stars").GetComponentsInChildren<UISpriteAnimationEx>(true));

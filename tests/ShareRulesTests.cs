@@ -83,6 +83,9 @@ public class ShareRulesTests : Play
             post.text = "hello";
             Run(post.Execute());
             Assert.False(post.success);
+            UserInfoCmd info = provider.CreateUserInfoCmd();
+            Run(info.Execute());
+            Assert.False(info.success);
         }
     }
 }

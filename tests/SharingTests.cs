@@ -1,3 +1,4 @@
+using System;
 using System.IO;
 using System.Linq;
 using Xunit;
@@ -52,6 +53,23 @@ public class SharingTests : Play
         Assert.Equal(ScreenShot.DefaultAlbum, Find("PushPanel(Clone)").GetComponent<PushViewController>().PhotoPath);
         Host.Play("click", "PushCancel", "wait", "0.1");
         Assert.Null(Find("PushPanel(Clone)"));
+    }
+
+    [Fact]
+    public void AStaleTokenOpensThePostPanelNamelessAndAPostCancelledWhileSendingEndsQuietly()
+    {
+        Assert.NotNull(Server);
+        Query("update Config set Value = @p0 where Key = 'WeiboToken'", "stale");
+        Query("update Config set Value = @p0 where Key = 'WeiboExpires'", DateTime.Now.AddDays(1).ToString());
+        Host.Start("Stage1");
+        Host.Play("wait", "1", "click", "WeiboButton", "wait", "1");
+        Assert.Equal("", Text("Account"));
+        Host.Play("click", "Switch", "wait", "1");
+        Assert.Equal("Fatty", Text("Account"));
+        Host.Play("click", "Push", "click", "PushCancel", "wait", "2");
+        Assert.Null(Find("PushPanel(Clone)"));
+        Assert.Equal("weibo Fatty: text \"I cleared a stage!\"", Last);
+        Assert.DoesNotContain("Exception", Output);
     }
 
     [Fact]

@@ -23,9 +23,9 @@ public class CloseUp : ObjBehaviour
 
         if(MainCamera == null)
         {
-			// Camera.current is only set while a camera is rendering, so leaving MainCamera empty
-			// may give null here.
-			MainCamera = Camera.current;
+			// Camera.current is only set while a camera is rendering, so an empty MainCamera falls
+			// back to the main camera.
+			MainCamera = Camera.main;
         }
 			
 		FollowTarget follow=MainCamera.GetComponent<FollowTarget>();

@@ -82,10 +82,8 @@ public class FingerEffect : MonoBehaviour
         float passing = FingerPassing[fingerIndex];
         if (passing > Interval)
         {
-            // Subtracts Interval instead of resetting, so leftover time counts toward the next
-            // effect.
-            passing -= Interval;
-            FingerPassing[fingerIndex] = passing;
+            // Reset rather than reduced by Interval, so time gathered while idle fires no burst.
+            FingerPassing[fingerIndex] = 0;
 
             if (Effect != null)
             {

@@ -604,7 +604,7 @@ public class GameCore : MonoBehaviour
                     entity.Rate = rate;
                 }
 
-                db.ExecuteNonQuery(string.Format("update Stage set BestRecord={0}, Rate={1} where Level = {2}", 
+                db.ExecuteNonQuery(string.Format(System.Globalization.CultureInfo.InvariantCulture, "update Stage set BestRecord={0}, Rate={1} where Level = {2}", 
                     entity.BestRecord, entity.Rate, stage));
             }
 
@@ -718,7 +718,6 @@ public class GameCore : MonoBehaviour
 
     private void OnPause()
     {
-        isChangeAlpha = false;
         // Does nothing while play is already stopped, such as during the result panel or before
         // the start.
         if (isStopGame)
@@ -726,6 +725,7 @@ public class GameCore : MonoBehaviour
             //try next chance
             return;
         }
+        isChangeAlpha = false;
         if (pause == null)
         {
             pause = SetupPausePanel();

@@ -167,7 +167,8 @@ public class MathHelper
         oStart.y = GetParabolicY(vertex, aCoefficient, oStart.x);        
         oStart.z = start.z;
 
-        while (start.x + x < end.x)
+        // Half a step of slack lets the last step reach end despite rounding.
+        while (start.x + x / 2 < end.x)
         {            
             start.x += x;
             start.y = GetParabolicY(vertex, aCoefficient, start.x);

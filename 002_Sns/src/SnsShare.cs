@@ -76,9 +76,9 @@ public abstract class SnsShare : MonoBehaviour
 			rr = RadicalRoutine.Create(cmd.Execute());
 			StartCoroutine(rr.Enumerator);
 			yield return rr;
-			// The user info result can be null when the name is missing from the response, so this
-			// read depends on a parsed reply.
-			string username = cmd.result.Name;
+			// The user info result is null when the request failed or the reply has no name; the
+			// name is then left empty.
+			string username = cmd.result != null ? cmd.result.Name : string.Empty;
 			Debug.Log("UserName: " + username);
 			
 			// 授权成功后弹出发言窗口，用户带名称和头像(图片暂不处理)
@@ -152,6 +152,10 @@ public abstract class SnsShare : MonoBehaviour
 			var rr = RadicalRoutine.Create(cmd.Execute());
 			StartCoroutine(rr.Enumerator);
 			yield return rr;
+			// The panel may have been cancelled while the request ran.
+			if (PushInstance == null) {
+				yield break;
+			}
 			bool isSuccess = cmd.success;
 			
 			if (isSuccess) {
@@ -174,6 +178,10 @@ public abstract class SnsShare : MonoBehaviour
 			var rr = RadicalRoutine.Create(cmd.Execute());
 			StartCoroutine(rr.Enumerator);
 			yield return rr;
+			// The panel may have been cancelled while the request ran.
+			if (PushInstance == null) {
+				yield break;
+			}
 			bool isSuccess = cmd.success;
 			
 			if (isSuccess) {

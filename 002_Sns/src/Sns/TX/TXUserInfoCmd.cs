@@ -19,7 +19,7 @@ namespace Sns.TX
 		}
 		
 		/// <summary>
-		/// Success is set even when the request failed; result is null when the reply has no
+		/// Success is set only when the request had no error; result is null when the reply has no
 		/// data.name.
 		/// </summary>
 		public override IEnumerator Execute ()
@@ -36,7 +36,7 @@ namespace Sns.TX
 			string response = request.text;
 			var info = ParseResponse(response);
 			
-			success = true;
+			success = string.IsNullOrEmpty(request.error);
 			result = info;
 		}
 		

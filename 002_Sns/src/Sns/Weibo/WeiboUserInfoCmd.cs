@@ -32,12 +32,12 @@ namespace Sns.Weibo
             WWW request = CreateGetUserInfo(uri);
             yield return request;
 
-            // The body is parsed whatever request.error holds, and success is set true either way;
-            // result is null when no name was found.
+            // The body is parsed whatever request.error holds; success needs no error, and result
+            // is null when no name was found.
             string response = request.text;
             UserInfo info = ParseResponse(response);
 
-            this.success = true;
+            this.success = string.IsNullOrEmpty(request.error);
             this.result = info;
         }
 
