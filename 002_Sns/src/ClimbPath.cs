@@ -1,5 +1,3 @@
-using System;
-using System.Collections.Generic;
 using HutongGames.PlayMaker;
 using HutongGames.PlayMaker.Actions;
 using UnityEngine;
@@ -14,34 +12,34 @@ public class ClimbPath : GoPath, IGoPath
     {
         Way currentWay = this.wayCtrl.GetCurrentWay();
         WayPath currentPath = this.wayCtrl.GetCurrentPath();
-        WayNode wayNode = currentWay.NodeWithName(currentPath.StartNode);
-        WayNode wayNode2 = currentWay.NodeWithName(currentPath.EndNode);
+        WayNode startNode = currentWay.NodeWithName(currentPath.StartNode);
+        WayNode endNode = currentWay.NodeWithName(currentPath.EndNode);
         Transform currentWayTransform = this.wayCtrl.GetCurrentWayTransform();
-        this.startPosition = currentWayTransform.TransformPoint(wayNode.Position);
-        this.endPosition = currentWayTransform.TransformPoint(wayNode2.Position);
+        this.startPosition = currentWayTransform.TransformPoint(startNode.Position);
+        this.endPosition = currentWayTransform.TransformPoint(endNode.Position);
         MathHelper.CalculateLinearSlopeAndOffset(this.startPosition, this.endPosition, out this.slope, out this.offset);
     }
 
     public void Begin(Fsm Fsm)
     {
-        tk2dAnimatedSprite componentInChildren = base.GetComponentInChildren<tk2dAnimatedSprite>();
-        if (componentInChildren != null)
+        tk2dAnimatedSprite sprite = base.GetComponentInChildren<tk2dAnimatedSprite>();
+        if (sprite != null)
         {
             // A paused climb clip at the same speed level resumes from its frame, so a climb
             // interrupted and restarted does not snap back to the first frame.
-            if (componentInChildren.Paused && componentInChildren.CurrentClip.name == this.speedLevel.SpeedLvName + "Climb")
+            if (sprite.Paused && sprite.CurrentClip.name == this.speedLevel.SpeedLvName + "Climb")
             {
-                componentInChildren.Resume();
+                sprite.Resume();
             }
             else
             {
-                componentInChildren.Play(this.speedLevel.SpeedLvName + "Climb");
-                componentInChildren.Paused = false;
+                sprite.Play(this.speedLevel.SpeedLvName + "Climb");
+                sprite.Paused = false;
             }
         }
         // Subscribed here and removed in End, so speed changes only reach this mover while it is
         // running.
-        this.speedLevel.SpeedChanged = (SpeedChangeEventHandler)Delegate.Combine(this.speedLevel.SpeedChanged, new SpeedChangeEventHandler(this.SpeedChange));
+        this.speedLevel.SpeedChanged += this.SpeedChange;
         this.CalculateMove();
         // Climb timing starts from a fixed speed of 20, not the current speed level; only a later
         // speed change switches to the level's speed.
@@ -69,27 +67,27 @@ public class ClimbPath : GoPath, IGoPath
         {
             this.wayCtrl.SetCurrentPathDone();
         }
-        tk2dAnimatedSprite componentInChildren = base.GetComponentInChildren<tk2dAnimatedSprite>();
-        if (componentInChildren != null)
+        tk2dAnimatedSprite sprite = base.GetComponentInChildren<tk2dAnimatedSprite>();
+        if (sprite != null)
         {
-            componentInChildren.Pause();
+            sprite.Pause();
         }
-        this.speedLevel.SpeedChanged = (SpeedChangeEventHandler)Delegate.Remove(this.speedLevel.SpeedChanged, new SpeedChangeEventHandler(this.SpeedChange));
+        this.speedLevel.SpeedChanged -= this.SpeedChange;
         this.Fsm = null;
     }
 
     public void SpeedChange(int originLv, SpeedLevel level)
     {
-        tk2dAnimatedSprite componentInChildren = base.GetComponentInChildren<tk2dAnimatedSprite>();
-        if (componentInChildren != null)
+        tk2dAnimatedSprite sprite = base.GetComponentInChildren<tk2dAnimatedSprite>();
+        if (sprite != null)
         {
-            componentInChildren.Play(this.speedLevel.SpeedLvName + "Climb");
+            sprite.Play(this.speedLevel.SpeedLvName + "Climb");
         }
         // Keeps the fraction already covered: at half of a 4 second climb, a new duration of 2
         // seconds sets passing to 1, still halfway.
-        float num = this.passing / this.duration;
-        this.duration = MathHelper.CalculateDuration(this.startPosition, this.endPosition, num, this.speedLevel.Speed);
-        this.passing = this.duration * num;
+        float progress = this.passing / this.duration;
+        this.duration = MathHelper.CalculateDuration(this.startPosition, this.endPosition, progress, this.speedLevel.Speed);
+        this.passing = this.duration * progress;
     }
 
     private float slope;

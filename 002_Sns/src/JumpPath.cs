@@ -14,31 +14,31 @@ public class JumpPath : GoPath, IGoPath
     {
         Way currentWay = this.wayCtrl.GetCurrentWay();
         WayPath currentPath = this.wayCtrl.GetCurrentPath();
-        WayNode wayNode = currentWay.NodeWithName(currentPath.StartNode);
-        WayNode wayNode2 = currentWay.NodeWithName(currentPath.EndNode);
+        WayNode startNode = currentWay.NodeWithName(currentPath.StartNode);
+        WayNode endNode = currentWay.NodeWithName(currentPath.EndNode);
         Transform currentWayTransform = this.wayCtrl.GetCurrentWayTransform();
-        this.startPosition = wayNode.Position;
-        this.endPosition = wayNode2.Position;
-        float num;
+        this.startPosition = startNode.Position;
+        this.endPosition = endNode.Position;
+        float height;
         // A small height difference uses LowJumpHeight; a large one uses JumpHeight.
         if (Mathf.Abs(this.endPosition.y - this.startPosition.y) < this.LowJumpThreshold)
         {
-            num = this.LowJumpHeight;
+            height = this.LowJumpHeight;
         }
         else
         {
-            num = this.JumpHeight;
+            height = this.JumpHeight;
         }
         // On a downward jump the drop is added so the arc still rises above the start node, e.g. a
         // drop of 100 with height 60 gives 160 from the end node.
         if (this.endPosition.y < this.startPosition.y)
         {
-            num += this.startPosition.y - this.endPosition.y;
+            height += this.startPosition.y - this.endPosition.y;
         }
         this.startPosition = currentWayTransform.TransformPoint(this.startPosition);
         this.endPosition = currentWayTransform.TransformPoint(this.endPosition);
-        num *= currentWayTransform.lossyScale.y;
-        MathHelper.CalculateParabolicVerAndA(this.startPosition, this.endPosition, num, out this.vertex, out this.aCoefficient);
+        height *= currentWayTransform.lossyScale.y;
+        MathHelper.CalculateParabolicVerAndA(this.startPosition, this.endPosition, height, out this.vertex, out this.aCoefficient);
     }
 
     /// <summary>
@@ -54,10 +54,10 @@ public class JumpPath : GoPath, IGoPath
         this.speed = this.speedLevel.Speed;
         this.speedLv = this.speedLevel.SpeedLv;
         this.speedName = this.speedLevel.SpeedLvName;
-        tk2dAnimatedSprite componentInChildren = base.GetComponentInChildren<tk2dAnimatedSprite>();
-        this.state = JumpPath.JumpState.IsReady;
-        componentInChildren.Play(this.speedName + "Ready");
-        componentInChildren.Paused = false;
+        tk2dAnimatedSprite sprite = base.GetComponentInChildren<tk2dAnimatedSprite>();
+        this.state = JumpState.IsReady;
+        sprite.Play(this.speedName + "Ready");
+        sprite.Paused = false;
         this.CalculateMove();
         this.duration = MathHelper.CalculateDuration(this.startPosition, this.endPosition, 0f, this.speed);
         this.passing = 0f;
@@ -72,13 +72,13 @@ public class JumpPath : GoPath, IGoPath
         {
             return true;
         }
-        tk2dAnimatedSprite componentInChildren = base.GetComponentInChildren<tk2dAnimatedSprite>();
+        tk2dAnimatedSprite sprite = base.GetComponentInChildren<tk2dAnimatedSprite>();
         // The jump starts only once the Ready clip has finished; passing is reset so the arc
         // begins at its start.
-        if (this.state == JumpPath.JumpState.IsReady && componentInChildren.CurrentClip.name == this.speedName + "Ready" && !componentInChildren.Playing)
+        if (this.state == JumpState.IsReady && sprite.CurrentClip.name == this.speedName + "Ready" && !sprite.Playing)
         {
-            this.state = JumpPath.JumpState.IsJump;
-            componentInChildren.Play(this.speedName + "Jump");
+            this.state = JumpState.IsJump;
+            sprite.Play(this.speedName + "Jump");
             this.passing = 0f;
             if (this.JumpSound != null)
             {
@@ -86,13 +86,13 @@ public class JumpPath : GoPath, IGoPath
             }
         }
         // Reports the end only after the Ground clip has finished playing.
-        if (this.state == JumpPath.JumpState.IsGround && componentInChildren.CurrentClip.name == this.speedName + "Ground" && !componentInChildren.Playing)
+        if (this.state == JumpState.IsGround && sprite.CurrentClip.name == this.speedName + "Ground" && !sprite.Playing)
         {
             this.isEnd = true;
             return this.isEnd;
         }
         // During Ready and Ground the position is left unchanged.
-        if (this.state == JumpPath.JumpState.IsReady || this.state == JumpPath.JumpState.IsGround)
+        if (this.state == JumpState.IsReady || this.state == JumpState.IsGround)
         {
             return this.isEnd;
         }
@@ -100,16 +100,16 @@ public class JumpPath : GoPath, IGoPath
         base.transform.position = MathHelper.MoveParabolic(this.startPosition, this.endPosition, this.vertex, this.aCoefficient, dTime);
         // Passing the vertex horizontally switches to the falling clip; this assumes the jump
         // moves toward larger x.
-        if (this.state == JumpPath.JumpState.IsJump && base.transform.position.x > this.vertex.x)
+        if (this.state == JumpState.IsJump && base.transform.position.x > this.vertex.x)
         {
-            this.state = JumpPath.JumpState.IsDown;
-            componentInChildren.Play(this.speedName + "JumpDown");
+            this.state = JumpState.IsDown;
+            sprite.Play(this.speedName + "JumpDown");
         }
         // Landing begins when the arc fraction reaches exactly 1.
-        if (this.state == JumpPath.JumpState.IsDown && dTime == 1f)
+        if (this.state == JumpState.IsDown && dTime == 1f)
         {
-            this.state = JumpPath.JumpState.IsGround;
-            componentInChildren.Play(this.speedName + "Ground");
+            this.state = JumpState.IsGround;
+            sprite.Play(this.speedName + "Ground");
         }
         return this.isEnd;
     }

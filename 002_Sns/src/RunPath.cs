@@ -1,5 +1,3 @@
-using System;
-using System.Collections.Generic;
 using HutongGames.PlayMaker;
 using HutongGames.PlayMaker.Actions;
 using UnityEngine;
@@ -14,32 +12,32 @@ public class RunPath : GoPath, IGoPath
     {
         Way currentWay = this.wayCtrl.GetCurrentWay();
         WayPath currentPath = this.wayCtrl.GetCurrentPath();
-        WayNode wayNode = currentWay.NodeWithName(currentPath.StartNode);
-        WayNode wayNode2 = currentWay.NodeWithName(currentPath.EndNode);
+        WayNode startNode = currentWay.NodeWithName(currentPath.StartNode);
+        WayNode endNode = currentWay.NodeWithName(currentPath.EndNode);
         Transform currentWayTransform = this.wayCtrl.GetCurrentWayTransform();
-        this.startPosition = currentWayTransform.TransformPoint(wayNode.Position);
-        this.endPosition = currentWayTransform.TransformPoint(wayNode2.Position);
+        this.startPosition = currentWayTransform.TransformPoint(startNode.Position);
+        this.endPosition = currentWayTransform.TransformPoint(endNode.Position);
         MathHelper.CalculateLinearSlopeAndOffset(this.startPosition, this.endPosition, out this.slope, out this.offset);
     }
 
     public void Begin(Fsm Fsm)
     {
         this.Fsm = Fsm;
-        tk2dAnimatedSprite componentInChildren = base.GetComponentInChildren<tk2dAnimatedSprite>();
-        if (componentInChildren != null)
+        tk2dAnimatedSprite sprite = base.GetComponentInChildren<tk2dAnimatedSprite>();
+        if (sprite != null)
         {
             // A paused run clip at the same speed level resumes instead of restarting.
-            if (componentInChildren.Paused && componentInChildren.CurrentClip.name == this.speedLevel.SpeedLvName + "Run")
+            if (sprite.Paused && sprite.CurrentClip.name == this.speedLevel.SpeedLvName + "Run")
             {
-                componentInChildren.Resume();
+                sprite.Resume();
             }
             else
             {
-                componentInChildren.Play(this.speedLevel.SpeedLvName + "Run");
-                componentInChildren.Paused = false;
+                sprite.Play(this.speedLevel.SpeedLvName + "Run");
+                sprite.Paused = false;
             }
         }
-        this.speedLevel.SpeedChanged = (SpeedChangeEventHandler)Delegate.Combine(this.speedLevel.SpeedChanged, new SpeedChangeEventHandler(this.SpeedChange));
+        this.speedLevel.SpeedChanged += this.SpeedChange;
         this.CalculateMove();
         // Duration is reset to 0 only when a path completes, so a run resumed on the same path
         // keeps its timing and progress.
@@ -66,7 +64,7 @@ public class RunPath : GoPath, IGoPath
         }
         // Movement stops while the gasp is due; ToGasp clears the counter only while still at
         // level 0 with an FSM attached.
-        if (this.slowPassing >= 2f)
+        if (this.slowPassing >= timeToGasp)
         {
             this.ToGasp();
             return false;
@@ -86,12 +84,12 @@ public class RunPath : GoPath, IGoPath
             // Forces Begin to compute a fresh duration for the next path.
             this.duration = 0f;
         }
-        tk2dAnimatedSprite componentInChildren = base.GetComponentInChildren<tk2dAnimatedSprite>();
-        if (componentInChildren != null)
+        tk2dAnimatedSprite sprite = base.GetComponentInChildren<tk2dAnimatedSprite>();
+        if (sprite != null)
         {
-            componentInChildren.Pause();
+            sprite.Pause();
         }
-        this.speedLevel.SpeedChanged = (SpeedChangeEventHandler)Delegate.Remove(this.speedLevel.SpeedChanged, new SpeedChangeEventHandler(this.SpeedChange));
+        this.speedLevel.SpeedChanged -= this.SpeedChange;
         this.Fsm = null;
     }
 
@@ -106,16 +104,16 @@ public class RunPath : GoPath, IGoPath
 
     public void SpeedChange(int originLv, SpeedLevel level)
     {
-        tk2dAnimatedSprite componentInChildren = base.GetComponentInChildren<tk2dAnimatedSprite>();
-        if (componentInChildren != null)
+        tk2dAnimatedSprite sprite = base.GetComponentInChildren<tk2dAnimatedSprite>();
+        if (sprite != null)
         {
-            componentInChildren.Play(this.speedLevel.SpeedLvName + "Run");
+            sprite.Play(this.speedLevel.SpeedLvName + "Run");
         }
         // Keeps the fraction of the path already covered while changing the duration to the new
         // speed.
-        float num = this.passing / this.duration;
-        this.duration = MathHelper.CalculateDuration(this.startPosition, this.endPosition, num, this.speedLevel.Speed);
-        this.passing = this.duration * num;
+        float progress = this.passing / this.duration;
+        this.duration = MathHelper.CalculateDuration(this.startPosition, this.endPosition, progress, this.speedLevel.Speed);
+        this.passing = this.duration * progress;
     }
 
     private const float timeToGasp = 2f;

@@ -76,20 +76,20 @@ public class SpeedLevel : MonoBehaviour
     /// </summary>
     public void AddSpeedLv(int level)
     {
-        if (this.speedLv + level >= 5)
+        if (this.speedLv + level >= MaxSpeedLv)
         {
-            level = 5 - this.speedLv;
+            level = MaxSpeedLv - this.speedLv;
         }
-        if (this.speedLv + level <= 0)
+        if (this.speedLv + level <= MinSpeedLv)
         {
-            level = 0 - this.speedLv;
+            level = MinSpeedLv - this.speedLv;
         }
-        int num = this.speedLv;
+        int originLv = this.speedLv;
         this.speedLv += level;
         // Listeners are told only when the level really changed, with the old level passed along.
-        if (num != this.speedLv && this.SpeedChanged != null)
+        if (originLv != this.speedLv && this.SpeedChanged != null)
         {
-            this.SpeedChanged(num, this);
+            this.SpeedChanged(originLv, this);
         }
     }
 
