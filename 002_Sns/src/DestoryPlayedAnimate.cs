@@ -4,9 +4,9 @@ public class DestoryPlayedAnimate : MonoBehaviour {
 
 	// Use this for initialization
 	void Start () {
-		tk2dAnimatedSprite temp=GetComponent<tk2dAnimatedSprite>();
+		tk2dAnimatedSprite sprite=GetComponent<tk2dAnimatedSprite>();
 		// Unsubscribed in the handler so the destroyed object is not called again.
-		temp.animationCompleteDelegate+= AnimationCompleted;
+		sprite.animationCompleteDelegate+= AnimationCompleted;
 	}
 	
 	void AnimationCompleted(tk2dAnimatedSprite sprite , int clipId)

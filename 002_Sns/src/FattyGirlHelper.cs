@@ -12,23 +12,23 @@ public class FattyGirlHelper : MonoBehaviour
         // Does nothing unless both prefabs are assigned.
         if (this.PropPrefab != null && this.CookiePrefab != null)
         {
-            GameObject gameObject = UnityEngine.Object.Instantiate(this.PropPrefab) as GameObject;
-            gameObject.transform.parent = target.transform.parent;
-            gameObject.transform.localEulerAngles = Vector3.zero;
-            gameObject.transform.localScale = Vector3.one;
+            GameObject prop = UnityEngine.Object.Instantiate(this.PropPrefab) as GameObject;
+            prop.transform.parent = target.transform.parent;
+            prop.transform.localEulerAngles = Vector3.zero;
+            prop.transform.localScale = Vector3.one;
             Vector3 localPosition = target.transform.localPosition;
             localPosition.x += this.OffsetX;
             localPosition.y += this.OffsetY;
-            gameObject.transform.localPosition = localPosition;
-            FollowProp followProp = gameObject.AddComponent<FollowProp>();
+            prop.transform.localPosition = localPosition;
+            FollowProp followProp = prop.AddComponent<FollowProp>();
             followProp.Target = base.gameObject;
             followProp.Velocity = 200f;
-            GameObject gameObject2 = UnityEngine.Object.Instantiate(this.CookiePrefab) as GameObject;
-            gameObject2.transform.parent = gameObject.transform;
+            GameObject cookie = UnityEngine.Object.Instantiate(this.CookiePrefab) as GameObject;
+            cookie.transform.parent = prop.transform;
             // The cookie keeps the local placement stored in its prefab, relative to the new prop.
-            gameObject2.transform.localPosition = this.CookiePrefab.transform.localPosition;
-            gameObject2.transform.localEulerAngles = this.CookiePrefab.transform.localEulerAngles;
-            gameObject2.transform.localScale = this.CookiePrefab.transform.localScale;
+            cookie.transform.localPosition = this.CookiePrefab.transform.localPosition;
+            cookie.transform.localEulerAngles = this.CookiePrefab.transform.localEulerAngles;
+            cookie.transform.localScale = this.CookiePrefab.transform.localScale;
         }
     }
 

@@ -111,10 +111,10 @@ public class FingerEffect : MonoBehaviour
                 // Angle in 20-degree steps from 0 to 360.
                 float offsetAngle = Mathf.RoundToInt(Random.value * 18) * 20;
                 Vector3 scale = EffectTransform.localScale * scaleRate;
-                Vector3 rotetion = new Vector3(0, 0, offsetAngle);
+                Vector3 rotation = new Vector3(0, 0, offsetAngle);
                 star.transform.position = worldPos;
                 star.transform.localScale = scale;
-                star.transform.localEulerAngles = rotetion;
+                star.transform.localEulerAngles = rotation;
             }
         }
     }

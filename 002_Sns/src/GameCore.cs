@@ -258,7 +258,7 @@ public class GameCore : MonoBehaviour
     //游戏视图部分
     private class SuccessEntity
     {
-        public GameObject Pannel;
+        public GameObject Panel;
         public double CurrentRecord;
         public double Beat;
         public double Rate;
@@ -429,12 +429,12 @@ public class GameCore : MonoBehaviour
     private GameObject SetupCorePanel()
     {
         GameObject p = SetupPrefab(corePanel, mainCamera.transform, gameObject);
-        UIAnchor achor = p.transform.FindChild("Anchor (TopLeft)").GetComponent<UIAnchor>();
-        achor.uiCamera = mainCamera;
-        achor = p.transform.FindChild("Anchor (BottomLeft)").GetComponent<UIAnchor>();
-        achor.uiCamera = mainCamera;
-        achor = p.transform.FindChild("Anchor (BottomRight)").GetComponent<UIAnchor>();
-        achor.uiCamera = mainCamera;
+        UIAnchor anchor = p.transform.FindChild("Anchor (TopLeft)").GetComponent<UIAnchor>();
+        anchor.uiCamera = mainCamera;
+        anchor = p.transform.FindChild("Anchor (BottomLeft)").GetComponent<UIAnchor>();
+        anchor.uiCamera = mainCamera;
+        anchor = p.transform.FindChild("Anchor (BottomRight)").GetComponent<UIAnchor>();
+        anchor.uiCamera = mainCamera;
         remainLabel = p.transform.FindChild("Anchor (TopLeft)/RemainLabel").GetComponent<UILabel>();
         captureSprite = p.transform.FindChild("Anchor (BottomRight)/Capture").GetComponent<UISprite>();
         board_Red = p.transform.FindChild("Anchor (TopLeft)/Board_Red").GetComponent<UISprite>();
@@ -456,7 +456,7 @@ public class GameCore : MonoBehaviour
     /// </summary>
     IEnumerator SuccessAnimation(SuccessEntity entity)
     {
-        GameObject obj = entity.Pannel;
+        GameObject obj = entity.Panel;
         double currentRecord = entity.CurrentRecord;
         double beat = entity.Beat;
         double rate = entity.Rate;
@@ -637,14 +637,14 @@ public class GameCore : MonoBehaviour
             label.text = string.Format("{0}''", (int)bestRecord);
         }
 
-        SuccessEntity entity2 = new SuccessEntity();
-        entity2.Pannel = p;
-        entity2.CurrentRecord = currentRecord;
-        entity2.Beat = beat;
-        entity2.Rate = rate;
-        entity2.IsNewRecord = isNewRecord;
+        SuccessEntity successEntity = new SuccessEntity();
+        successEntity.Panel = p;
+        successEntity.CurrentRecord = currentRecord;
+        successEntity.Beat = beat;
+        successEntity.Rate = rate;
+        successEntity.IsNewRecord = isNewRecord;
 
-        StartCoroutine("SuccessAnimation", entity2);
+        StartCoroutine("SuccessAnimation", successEntity);
 
         return p;
     }
@@ -669,8 +669,8 @@ public class GameCore : MonoBehaviour
             bestRecord = entity.BestRecord;
             if (dt.Rows.Count > 1)
             {
-                Stage entity2 = new Stage(dt[1]);
-                isLock = entity2.IsLock;
+                Stage nextEntity = new Stage(dt[1]);
+                isLock = nextEntity.IsLock;
             }
         }
         finally

@@ -141,9 +141,9 @@ public class MathHelper
     public static float CalculateDuration(Vector3 start, Vector3 end, float dTime, float speed)
     {
         // Only the XY distance counts; speed must be non-zero.
-        Vector2 P1 = new Vector2(end.x - start.x , end.y - start.y);
+        Vector2 distance = new Vector2(end.x - start.x , end.y - start.y);
 
-        return P1.magnitude / speed;
+        return distance.magnitude / speed;
     }
     
     /// <summary>

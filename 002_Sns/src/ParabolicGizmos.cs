@@ -15,12 +15,12 @@ public class ParabolicGizmos : MonoBehaviour {
             return;
         }
 
-        Vector3 ver2;
+        Vector3 vertex;
         float a;
         // 计算抛物线开口向下时的顶点坐标和a值
-        MathHelper.CalculateParabolicVerAndA(this.transform.position, Target.transform.position, Height * transform.lossyScale.y, out ver2, out a);
+        MathHelper.CalculateParabolicVerAndA(this.transform.position, Target.transform.position, Height * transform.lossyScale.y, out vertex, out a);
         // 画出抛物线小人的影子
-        MathHelper.DrawParabolicGizmos(this.transform.position,Target.transform.position, ver2, a, count);
+        MathHelper.DrawParabolicGizmos(this.transform.position,Target.transform.position, vertex, a, count);
     }
 
 

@@ -96,10 +96,10 @@ public class WayPath : System.IComparable {
 		// Height is computed in local units and then scaled to match the converted world points.
 		height *= parentTransform.lossyScale.y;
 		// 计算抛物线开口向下时的顶点坐标和a值
-		Vector3 ver2;
+		Vector3 vertex;
 		float a;
-		MathHelper.CalculateParabolicVerAndA (start, end, height, out ver2, out a);
+		MathHelper.CalculateParabolicVerAndA (start, end, height, out vertex, out a);
 		// 画出抛物线小人的影子
-		MathHelper.DrawParabolicGizmos(start, end, ver2, a, 100);
+		MathHelper.DrawParabolicGizmos(start, end, vertex, a, 100);
 	}
 }

@@ -16,7 +16,7 @@ namespace Sns.Weibo
 		/// Static, so the Config table is read once for all factories in the process; later Config
 		/// changes are not seen.
 		/// </summary>
-		private static bool isIniti = false;
+		private static bool isInit = false;
 		private void Init()
 		{
 			// 从DB中获取参数
@@ -65,9 +65,9 @@ namespace Sns.Weibo
 		public SnsContext CreateContext()
 		{
 			// 从DB中获取参数
-			if (!isIniti) {
+			if (!isInit) {
 				Init();
-				isIniti = true;
+				isInit = true;
 			}
 			
 			return new WeiboContext() {
