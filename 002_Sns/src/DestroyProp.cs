@@ -52,7 +52,7 @@ public class DestroyProp : PropPlayHelper
         tk2dAnimatedSprite sprite = animation.GetComponent<tk2dAnimatedSprite>();
 
         // 放大动画
-        animation.GetComponent<tk2dAnimatedSprite>().scale *= 2;
+        sprite.scale *= 2;
 
         // 播放动画
         sprite.Play("Collide" + CakeType.CakeColor);

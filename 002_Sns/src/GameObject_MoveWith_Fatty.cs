@@ -34,7 +34,7 @@ public class GameObject_MoveWith_Fatty : MonoBehaviour {
 	void Start () {
 		
 		NewProportion=OldProportion=0f;
-		Obj_Moved=GameObject.Find("FittyGirl_Portrait_Gobj").gameObject;
+		Obj_Moved=GameObject.Find("FittyGirl_Portrait_Gobj");
 		End_Point =GameObject.Find("EndTrigger").transform.localPosition;
 		
 		// Progress counts as full 200 units before the end trigger.
@@ -66,7 +66,7 @@ public class GameObject_MoveWith_Fatty : MonoBehaviour {
 				return;
 			}
 			
-			FattyG=GameObject.Find("FattyGirl").gameObject;
+			FattyG=GameObject.Find("FattyGirl");
 			
 			if(FattyG!=null)
 			{

@@ -72,7 +72,7 @@ public abstract class SnsShare : MonoBehaviour
 		Debug.Log(string.Format("Is authorize success: {0}", isAuthSuccess ? "Yes" : "No"));
 		if (isAuthSuccess && PushPanel != null) {
 			// 获取用户昵称
-			Sns.Command.UserInfoCmd cmd = provider.CreateUserInfoCmd();
+			UserInfoCmd cmd = provider.CreateUserInfoCmd();
 			rr = RadicalRoutine.Create(cmd.Execute());
 			StartCoroutine(rr.Enumerator);
 			yield return rr;
