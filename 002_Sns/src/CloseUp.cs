@@ -70,11 +70,7 @@ public class CloseUp : ObjBehaviour
             {
                 Passing = Mathf.Min(Passing + delta , Duration);
 
-                Vector3 pos = Vector3.zero;
-
-                pos = Vector3.Lerp(OriginPosition,TargetPosition,Passing / Duration);
-
-                MainCamera.transform.localPosition = pos;
+                MainCamera.transform.localPosition = Vector3.Lerp(OriginPosition,TargetPosition,Passing / Duration);
 
                 // At the end of the outward leg the ends are swapped and time reset, making the
                 // loop run a second leg back; IsBacking stops a third.

@@ -9,8 +9,8 @@ public class InputBase : MonoBehaviour
     {
         Ray ray = mainCamera.ScreenPointToRay(screenPos);
         // Distance along the ray to the z = 0 plane, minus 250 units.
-        float cof = -ray.origin.z / ray.direction.z - 250;
-        return ray.GetPoint(cof);
+        float distance = -ray.origin.z / ray.direction.z - 250;
+        return ray.GetPoint(distance);
     }
 
     /// <summary>

@@ -38,11 +38,7 @@ public class Moveable : ObjBehaviour
                     // Target at Position.
                     Passing = Mathf.Min(Passing + delta , Duration);
 
-                    Vector3 pos = Vector3.zero;
-
-                    pos = Vector3.Lerp(OriginPosition,TargetPosition,Passing / Duration);
-
-                    Target.localPosition = pos;
+                    Target.localPosition = Vector3.Lerp(OriginPosition,TargetPosition,Passing / Duration);
 
                     yield return(new WaitForFixedUpdate());
                 }

@@ -99,23 +99,23 @@ namespace Sns.TX
 			code = null;
 			openID = null;
 			
-			int index = 0;
+			int matched = 0;
 			string[] pairs = url.Split(new char[] { '?', '&' });
 			foreach (string pair in pairs) {
 				if (pair.StartsWith("code", System.StringComparison.OrdinalIgnoreCase)) {
 					code = pair.Substring(5);
-					index++;
+					matched++;
 					continue;
 				}
 				
 				if (pair.StartsWith("openid", System.StringComparison.OrdinalIgnoreCase)) {
 					openID = pair.Substring(7);
-					index++;
+					matched++;
 					continue;
 				}
 			}
 			
-			if (index == 2) {
+			if (matched == 2) {
 				return true;
 			}
 			
